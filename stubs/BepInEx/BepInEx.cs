@@ -104,7 +104,8 @@ namespace BepInEx.Configuration
 				{
 					writer.WriteLine("[" + group.Key + "]");
 					foreach (var b in group)
-						writer.WriteLine("\n## " + b.description + "\n" + b.key + " = " + b.value() + "\n");
+						writer.WriteLine("\n## " + b.description + "\n" + b.key + " = " + b.value());
+					writer.WriteLine();
 				}
 			}
 		}
