@@ -293,110 +293,109 @@ namespace RomeTweeksMod
 				
 				//Grausten
 				case "Piece_grausten_stone_ladder":
-					// Every grausten piece takes the single graustenCost value, so changing it
-					// moves the cost of all of them at once.
+					// Each grausten piece takes its own setting, as the pieces of the other families do.
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenStoneLadderCost.Value;
 					break;
 				case "piece_grausten_stonestair":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenStoneStairCost.Value;
 					break;
 				case "Piece_grausten_floor_1x1":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenFloor1x1Cost.Value;
 					break;
 				case "Piece_grausten_floor_2x2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenFloor2x2Cost.Value;
 					break;
 				case "Piece_grausten_floor_4x4":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenFloor4x4Cost.Value;
 					break;
 				case "Piece_grausten_pillarbase_small":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarBaseSmallCost.Value;
 					break;
 				case "Piece_grausten_pillarbase_medium":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarBaseMediumCost.Value;
 					break;
 				case "Piece_grausten_pillarbase_tapered":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarBaseTaperedCost.Value;
 					break;
 				case "Piece_grausten_pillarbase_tapered_inverted":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarBaseTaperedInvertedCost.Value;
 					break;
 				case "Piece_grausten_pillarbeam_small":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarBeamSmallCost.Value;
 					break;
 				case "Piece_grausten_pillarbeam_medium":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarBeamMediumCost.Value;
 					break;
 				case "Piece_grausten_pillar_arch_small":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarArchSmallCost.Value;
 					break;
 				case "Piece_grausten_pillar_arch":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenPillarArchCost.Value;
 					break;
 				case "Piece_grausten_wall_arch":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWallArchCost.Value;
 					break;
 				case "Piece_grausten_wall_arch_inverted":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWallArchInvertedCost.Value;
 					break;
 				case "Piece_grausten_wall_1x2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWall1x2Cost.Value;
 					break;
 				case "Piece_grausten_wall_2x2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWall2x2Cost.Value;
 					break;
 				case "Piece_grausten_wall_4x2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWall4x2Cost.Value;
 					break;
 				case "Piece_grausten_window_2x2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWindow2x2Cost.Value;
 					break;
 				case "Piece_grausten_window_4x2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenWindow4x2Cost.Value;
 					break;
 				case "piece_grausten_roof_45":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenRoof45Cost.Value;
 					break;
 				case "piece_grausten_roof_45_corner":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenRoof45CornerCost.Value;
 					break;
 				case "piece_grausten_roof_45_corner2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenRoof45Corner2Cost.Value;
 					break;
 				case "piece_grausten_roof_45_arch":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenRoof45ArchCost.Value;
 					break;
 				case "piece_grausten_roof_45_arch_corner2":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenRoof45ArchCorner2Cost.Value;
 					break;
 				case "piece_grausten_roof_45_arch_corner":
 					if(!enableGraustenCostPatch.Value)break;
-					gameObject.GetComponent<Piece>().m_resources[0].m_amount = graustenCost.Value;
+					gameObject.GetComponent<Piece>().m_resources[0].m_amount = pieceGraustenRoof45ArchCornerCost.Value;
 					break;
 				
 				}
