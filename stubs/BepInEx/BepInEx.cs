@@ -16,25 +16,18 @@ namespace BepInEx
 	public class BepInPlugin : Attribute
 	{
 		public string GUID { get; }
-		public string Name { get; }
-		public string Version { get; }
 
 		public BepInPlugin(string GUID, string Name, string Version)
 		{
 			this.GUID = GUID;
-			this.Name = Name;
-			this.Version = Version;
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class BepInProcess : Attribute
 	{
-		public string ProcessName { get; }
-
 		public BepInProcess(string ProcessName)
 		{
-			this.ProcessName = ProcessName;
 		}
 	}
 
