@@ -23,12 +23,7 @@ namespace RomeTweeksMod.Tests
 			Assert.Contains("pieceGraustenRoof45ArchCornerCost = 1", settings);
 			Assert.Contains("ProductionSmelterMaxOre = 33", settings);
 
-			GameObject prefab = new GameObject("smelter");
-			prefab.SetActive(false);
-			Smelter smelter = prefab.AddComponent<Smelter>();
-			smelter.m_name = "$piece_smelter";
-			prefab.SetActive(true);
-			Assert.Equal(33, smelter.m_maxOre);
+			Assert.Equal(33, ProductionTests.Wake("$piece_smelter").m_maxOre);
 		}
 
 		[Fact]
@@ -45,7 +40,7 @@ namespace RomeTweeksMod.Tests
 	{
 		public ProductionTests() => Loader.Load();
 
-		private static Smelter Wake(string kind)
+		internal static Smelter Wake(string kind)
 		{
 			GameObject prefab = new GameObject(kind);
 			prefab.SetActive(false);
