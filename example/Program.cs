@@ -1,6 +1,6 @@
-// The start: plays the part of the BepInEx loader and of the game (valheim.exe), which can't be had
-// here, with the real plugin and the stand-ins of stubs/. Each job runs once, printing what the game
-// had before the plugin's patch and what it has after.
+// The example: plays the part of the BepInEx loader and of the game (valheim.exe), which can't be had
+// here, with the real plugin and the stand-ins of stubs/. Each of the plugin's changes runs once,
+// printing what the game had before the plugin's patch and what it has after.
 using System;
 using System.Collections.Generic;
 using System.IO;

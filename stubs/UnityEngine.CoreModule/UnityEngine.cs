@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.CoreModule): the engine is not rebuilt here, only the
-// members that the plugin, the start and the tests call. As the engine does, it keeps every object
+// members that the plugin, the example and the tests call. As the engine does, it keeps every object
 // made, and runs a component's Awake once, when the component is on an active GameObject.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the game's own classes (assembly_valheim): the game is not rebuilt here, only the
-// classes that the plugin patches and reads, with the members that the plugin, the start and the
+// classes that the plugin patches and reads, with the members that the plugin, the example and the
 // tests call. Methods that the plugin patches, or whose frames it looks for on the call stack, are
 // never inlined.
 using System.Collections.Generic;
